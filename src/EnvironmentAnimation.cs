@@ -27,8 +27,9 @@ public class EnvironmentAnimation : MonoBehaviour
         }
 
         // Each of the three panels slides in 0.5 seconds after the one before, with particles and
-        // a sound.
-        StartCoroutine(StartEnvironmentAnimation(0.5f));
+        // a sound. Started by name so that StopCoroutine with the same string in OnAnimationEnd can
+        // halt it.
+        StartCoroutine("StartEnvironmentAnimation", 0.5f);
     }
 
     void OnDisable()
@@ -124,8 +125,7 @@ public class EnvironmentAnimation : MonoBehaviour
     void OnAnimationEnd()
     {
         Debug.Log("animation complete");
-        // Stopping by name only affects coroutines started by name; this one is started with an
-        // IEnumerator.
+        // Tweens and the StopAnimation Invoke already begun keep running.
         StopCoroutine("StartEnvironmentAnimation");
     }
 

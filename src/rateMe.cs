@@ -41,6 +41,7 @@ public class RateMe : MonoBehaviour {
 
 	void OnStar(GameObject button)
     {
+		OnStarHover(button);
 	}
 
 	void OnStarHover(GameObject button)
