@@ -123,7 +123,7 @@ namespace Facebook.Unity
         private static string Post(IDictionary<string, string> post)
         {
             posts.Add(new Dictionary<string, string>(post));
-            Debug.Log("[Facebook] posted to the feed: " + JsonSerializer.Serialize(post));
+            Debug.Log("[Facebook] posted to the feed: " + string.Join(", ", post.Select(p => p.Key + "=" + p.Value)));
             return JsonSerializer.Serialize(new { id = account.id + "_" + posts.Count });
         }
 

@@ -34,7 +34,7 @@ public class TweenPosition : MonoBehaviour
     void Update()
     {
         factor = Mathf.Min(1f, factor + Time.deltaTime / duration);
-        transform.localPosition = from + (to - from) * factor;
+        transform.localPosition = from * (1f - factor) + to * factor;
         enabled = factor < 1f;
     }
 }

@@ -406,7 +406,6 @@ namespace UnityEngine
             public IEnumerator steps;
             public int frame;
             public double until;
-            public WWW www;
         }
 
         internal class Invocation
@@ -452,7 +451,6 @@ namespace UnityEngine
             WaitForSeconds wait = routine.steps.Current as WaitForSeconds;
             routine.frame = frameCount;
             routine.until = wait == null ? 0 : time + wait.seconds;
-            routine.www = routine.steps.Current as WWW;
         }
 
         /// <summary>Destroys every object and forgets all timers, as a new start of the program.</summary>
@@ -496,7 +494,7 @@ namespace UnityEngine
             }
             foreach (Routine routine in routines.ToList())
             {
-                if (routines.Contains(routine) && routine.frame < frameCount && time + 1e-6 >= routine.until && (routine.www == null || routine.www.isDone))
+                if (routines.Contains(routine) && routine.frame < frameCount && time + 1e-6 >= routine.until)
                     Advance(routine);
             }
             Input.Clear();

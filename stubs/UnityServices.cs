@@ -10,7 +10,6 @@ using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -276,47 +275,53 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Reads file:// at once; http(s) goes out through HttpClient unless the host says there is no internet.</summary>
+    /// <summary>
+    /// Loads at once: file:// from disk, http(s) through HttpClient unless the host says there is
+    /// no internet. isDone is true from the start.
+    /// </summary>
     public class WWW
     {
         private readonly string url;
-        private readonly Task<byte[]> download;
 
         public WWW(string url, WWWForm form = null)
         {
             this.url = url;
-            download = Load(url, form);
+            try
+            {
+                bytes = Load(new Uri(url), form);
+            }
+            catch (Exception e)
+            {
+                error = e.Message;
+                bytes = new byte[0];
+            }
         }
 
-        private static async Task<byte[]> Load(string url, WWWForm form)
+        private static byte[] Load(Uri uri, WWWForm form)
         {
-            Uri uri = new Uri(url);
             if (uri.IsFile)
                 return File.ReadAllBytes(uri.LocalPath);
             if (Application.internetReachability == NetworkReachability.NotReachable)
                 throw new Exception("Cannot connect to destination host");
-            using (HttpClient client = new HttpClient())
+            using (HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
             {
-                HttpResponseMessage response = form == null ? await client.GetAsync(uri) : await client.PostAsync(uri, new FormUrlEncodedContent(form.fields));
+                HttpRequestMessage request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, uri);
+                if (form != null)
+                    request.Content = new FormUrlEncodedContent(form.fields);
+                HttpResponseMessage response = client.Send(request);
                 response.EnsureSuccessStatusCode();
-                return await response.Content.ReadAsByteArrayAsync();
+                return response.Content.ReadAsByteArrayAsync().Result;
             }
         }
 
         public bool isDone
         {
-            get { return download.IsCompleted; }
+            get { return true; }
         }
 
-        public string error
-        {
-            get { return download.IsFaulted ? download.Exception.InnerException.Message : null; }
-        }
+        public string error { get; private set; }
 
-        public byte[] bytes
-        {
-            get { return download.IsCompletedSuccessfully ? download.Result : new byte[0]; }
-        }
+        public byte[] bytes { get; private set; }
 
         public string text
         {
