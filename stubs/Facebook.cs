@@ -16,8 +16,7 @@ namespace Facebook.Unity
     public enum HttpMethod
     {
         GET,
-        POST,
-        DELETE
+        POST
     }
 
     public interface IResult

@@ -19,11 +19,7 @@ namespace Photon
 
 public enum PhotonTargets
 {
-    All,
-    Others,
-    MasterClient,
-    AllBuffered,
-    OthersBuffered
+    AllBuffered
 }
 
 [AttributeUsage(AttributeTargets.Method)]

@@ -62,7 +62,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
@@ -155,7 +154,6 @@ namespace UnityEngine
 
     public enum ForceMode
     {
-        Force,
         Impulse
     }
 
