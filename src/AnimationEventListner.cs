@@ -20,6 +20,8 @@ public class AnimationEventListner : MonoBehaviour
     void OnDisable()
     {
         SinglePlayerEndAnimation();
+        CancelInvoke("StopAnimation");
+        StopAnimation();
     }
 
     /// <summary>

@@ -111,16 +111,16 @@ public class BasketballPlayer : Photon.MonoBehaviour
         // Set before shooting so NewBallToPlayer allocates the next ball.
         isBallThrow = true;
 
-        // A power near 1 and a small sway give a straighter shot, so a losing computer player
-        // shoots wider.
+        // A power near 1 and a small sway give a straighter shot, so a computer player that is not
+        // behind shoots wider.
         if (Global.OTHER_BASKET_POINTS >= Global.BASKET_POINTS)
         {
-            shootPower = Random.Range(0.9f, 1.1f);  // if artificial computer player is losing
+            shootPower = Random.Range(0.9f, 1.1f);  // if artificial computer player is winning or level
             rightAngle = Random.Range(-0.15f, 0.15f);
         }
         else
         {
-            shootPower = Random.Range(0.95f, 1.05f);   // if it is winning
+            shootPower = Random.Range(0.95f, 1.05f);   // if it is losing
             rightAngle = Random.Range(-0.05f, 0.05f);
         }
 

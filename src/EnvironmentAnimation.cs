@@ -40,6 +40,8 @@ public class EnvironmentAnimation : MonoBehaviour
         }
 
         EndEnvironmentAnimation();
+        CancelInvoke("StopAnimation");
+        StopAnimation();
     }
 
     void Update()

@@ -474,9 +474,10 @@ public class FacebookManager : MonoBehaviour
     private void OnInitComplete ()
     {
         Log ("Facebook Initialised Successfully : " + FB.IsLoggedIn);
-        // An existing session skips the login dialog. The login event still fires here, but the
-        // button label is only set to "CONNECTED" in OnLoginComplete.
+        // An existing session skips the login dialog, so the label and the login event are set
+        // here as OnLoginComplete does.
         if (FB.IsLoggedIn) {
+            fbButtonLabel.text = "CONNECTED";
             FireOnFacebookLoginEnvent ();
             GetUserDetails ();
         }
@@ -510,6 +511,8 @@ public class FacebookManager : MonoBehaviour
                 }
              }
         }
+        else
+            shareTrophy = false;
     }
     private void OnAppRequest (ILoginResult result)
     {
@@ -616,12 +619,12 @@ public class FacebookManager : MonoBehaviour
 
     private void SaveProfilePIc (Texture2D texture)
     {
-        if (!Directory.Exists (Application.dataPath + "/Pictures")) {
-            Directory.CreateDirectory (Application.dataPath + "/Pictures");
+        if (!Directory.Exists (Application.persistentDataPath + "/Pictures")) {
+            Directory.CreateDirectory (Application.persistentDataPath + "/Pictures");
         }
         // The file name comes from texture.name. Every download sharing a name overwrites the same
         // PNG, and FileMode.Create truncates any existing file.
-        FileStream fs = new FileStream (Application.dataPath + "/Pictures/" + texture.name + ".png", FileMode.Create);
+        FileStream fs = new FileStream (Application.persistentDataPath + "/Pictures/" + texture.name + ".png", FileMode.Create);
         BinaryWriter bw = new BinaryWriter (fs);
         bw.Write (texture.EncodeToPNG ());
         bw.Close ();

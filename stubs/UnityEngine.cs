@@ -380,6 +380,11 @@ namespace UnityEngine
         {
             Host.invokes.Add(new Host.Invocation { owner = this, methodName = methodName, at = Host.time + time });
         }
+
+        public void CancelInvoke(string methodName)
+        {
+            Host.invokes.RemoveAll(i => i.owner == this && i.methodName == methodName);
+        }
     }
 
     public class Coroutine

@@ -67,8 +67,10 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>Where PlayerPrefs and saved pictures go; the host may point it elsewhere.</summary>
+        /// <summary>Where PlayerPrefs go; the host may point it elsewhere.</summary>
         public static string dataPath = Path.Combine(Path.GetTempPath(), "BasketballData");
+        /// <summary>The writable folder for saved pictures: here the same folder as dataPath.</summary>
+        public static string persistentDataPath { get { return dataPath; } }
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static bool quitRequested;
 

@@ -42,7 +42,7 @@ public class FacebookTests : GameTest
         Assert.Equal("Sam Hoop", PhotonNetwork.playerName);
         Assert.True(facebook.fbPicture.activeSelf && facebook.inGameFbPic.activeSelf);
         Assert.Equal("blank", facebook.profielPicMaterial.mainTexture.name);
-        Assert.True(File.Exists(Path.Combine(Application.dataPath, "Pictures", "blank.png")));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Pictures", "blank.png")));
         Assert.Equal(1, PlayerPrefs.GetInt("BBFBInit"));
         Assert.Equal("School Yard Basketball 3D", FB.posts.Single()["name"]);
         Assert.Equal("sam@example.org", PlayerPrefs.GetString("USER_EMAIL"));
