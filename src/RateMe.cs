@@ -67,11 +67,11 @@ public class RateMe : MonoBehaviour {
 	public void OnRate()
 	{ if(Starval <=2)
 		{
-			string ability = WWW.EscapeURL ("info@lorrivia.example");    
-			string sbj = WWW.EscapeURL ("3D Real Street Basketball");
-			string sguest = "Please share your valuable feedback and suggestions so that we can improve the game.";
+			string email = WWW.EscapeURL ("info@lorrivia.example");    
+			string subject = WWW.EscapeURL ("3D Real Street Basketball");
+			string body = "Please share your valuable feedback and suggestions so that we can improve the game.";
 			
-			Application.OpenURL("mailto:" + ability + "?subject=" + sbj +"&body="+ sguest);
+			Application.OpenURL("mailto:" + email + "?subject=" + subject +"&body="+ body);
 		}
 		else
 			Application.OpenURL("https://play.google.com/store/apps/details?id=com.tellanor.realstreetbasket&hl=en");
