@@ -266,7 +266,7 @@ public class FacebookManager : MonoBehaviour
         }
     }
 
-    private bool CheckFBResult2 (IGraphResult result)
+    private bool CheckFBResult (IGraphResult result)
     {
         Debug.Log("did get error check result  ??  = " + result.Error);
         if (result.Error == null) {
@@ -284,17 +284,17 @@ public class FacebookManager : MonoBehaviour
         
         // Deserialize returns null for input that is not a JSON object. The key reads below then
         // throw, and the caller does not catch this.
-        Dictionary<string, object> dict1 = Facebook.MiniJSON.Json.Deserialize (json) as Dictionary<string, object>;
+        Dictionary<string, object> dict = Facebook.MiniJSON.Json.Deserialize (json) as Dictionary<string, object>;
         
         {
-            user.id = dict1 ["id"].ToString ();
+            user.id = dict ["id"].ToString ();
             // Email is the only optional field and becomes null when missing, which happens when
             // the email permission is declined. The other keys are indexed directly and throw if
             // absent.
-            user.email = dict1.ContainsKey ("email") ? dict1 ["email"].ToString () : null;
-            user.name = dict1 ["name"].ToString ();
-            user.firstName = dict1 ["first_name"].ToString ();
-            user.lastName = dict1 ["last_name"].ToString ();
+            user.email = dict.ContainsKey ("email") ? dict ["email"].ToString () : null;
+            user.name = dict ["name"].ToString ();
+            user.firstName = dict ["first_name"].ToString ();
+            user.lastName = dict ["last_name"].ToString ();
             // The email is posted to the studio server only when it differs from the last one
             // stored. The stored value is updated before the request finishes, so a failed post is
             // not retried with the same email.
@@ -311,10 +311,10 @@ public class FacebookManager : MonoBehaviour
                 // Wait until the download is done
                 StartCoroutine(WaitForRequest(www));
             }
-            if (dict1.ContainsKey ("picture")) {
+            if (dict.ContainsKey ("picture")) {
                 // The Graph picture field is nested as picture.data.url, which is why there are
                 // two levels of lookup.
-                Dictionary<string, object> picture = (Dictionary<string, object>)((Dictionary<string, object>)(dict1 ["picture"] as Dictionary<string, object>)) ["data"];
+                Dictionary<string, object> picture = (Dictionary<string, object>)(dict ["picture"] as Dictionary<string, object>) ["data"];
                 user.profilePictureLink = picture ["url"].ToString ();
             }
 
@@ -346,23 +346,23 @@ public class FacebookManager : MonoBehaviour
             // granted. A permission that is missing, or any value other than "1", leaves that flag
             // false.
             if (data.Count > 0) {
-                Dictionary<string, object> dict1 = data [0] as Dictionary<string, object>;
-                foreach (KeyValuePair<string, object> pair in dict1) {
+                Dictionary<string, object> entry = data [0] as Dictionary<string, object>;
+                foreach (KeyValuePair<string, object> pair in entry) {
                     switch (pair.Key) {
                     case "installed":
-                        userPermissions.installed = pair.Value.ToString () == "1" ? true : false;
+                        userPermissions.installed = pair.Value.ToString () == "1";
                         break;
                     case "basic_info":
-                        userPermissions.basicInfo = pair.Value.ToString () == "1" ? true : false;
+                        userPermissions.basicInfo = pair.Value.ToString () == "1";
                         break;
                     case "email":
-                        userPermissions.email = pair.Value.ToString () == "1" ? true : false;
+                        userPermissions.email = pair.Value.ToString () == "1";
                         break;
                     case "publish_actions":
-                        userPermissions.publishActions = pair.Value.ToString () == "1" ? true : false;
+                        userPermissions.publishActions = pair.Value.ToString () == "1";
                         break;
                     case "user_friends":
-                        userPermissions.userFriends = pair.Value.ToString () == "1" ? true : false;
+                        userPermissions.userFriends = pair.Value.ToString () == "1";
                         break;
                     default:
                         break;
@@ -533,7 +533,7 @@ public class FacebookManager : MonoBehaviour
     private void OnUserDetail (IGraphResult result)
     {
         Debug.Log("user detail resultb = " + result.RawResult);
-        if (CheckFBResult2 (result)) {
+        if (CheckFBResult (result)) {
             Debug.Log("did get error??  = " + result.Error);
             Log ("result text = " + result.RawResult);
             // This replaces the whole cached user. Fields missing from the response become empty
@@ -633,7 +633,7 @@ public class FacebookManager : MonoBehaviour
 
     private void OnGetPermission (IGraphResult result)
     {
-        if (CheckFBResult2 (result)) {
+        if (CheckFBResult (result)) {
             Debug.Log("OnGetPermission");
             Log (result.RawResult);
             userPermissions = ParseUserPermission (result.RawResult);
