@@ -269,10 +269,10 @@ public class BasketballPlayer : Photon.MonoBehaviour
         // Aims 0.3 above the target and extends the range to the point where the aim line meets
         // the hoop height.
         float yOffset = dirVector.y + 0.3f;
-        float Angle = angle * Mathf.Deg2Rad;
+        float angleInRadians = angle * Mathf.Deg2Rad;
         // E.g. yOffset 4 at 45 degrees adds 4 to the distance, since tan 45 is 1.
-        dirMagnitude += yOffset / Mathf.Tan(Angle);
-        dirVector.y = dirMagnitude * Mathf.Tan(Angle);
+        dirMagnitude += yOffset / Mathf.Tan(angleInRadians);
+        dirVector.y = dirMagnitude * Mathf.Tan(angleInRadians);
 
         //calculations for left and right sweeps
         if (rightAngle > 0.1 || rightAngle < -0.1)
@@ -286,7 +286,7 @@ public class BasketballPlayer : Photon.MonoBehaviour
         }
 
         // actual physiscs of shooting
-        float v = Mathf.Sqrt(Mathf.Abs(dirMagnitude * Physics.gravity.y) / Mathf.Sin(2 * Angle));
+        float v = Mathf.Sqrt(Mathf.Abs(dirMagnitude * Physics.gravity.y) / Mathf.Sin(2 * angleInRadians));
 
         // different parameters added for easy scoring
         if (angle > 45)
